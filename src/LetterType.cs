@@ -1,0 +1,13 @@
+using System;
+
+	[System.Serializable]
+public enum LetterType
+{
+	R,
+	I,
+	V,
+	E,
+	U,
+	S,
+	H
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Waypoints : MonoBehaviour
+{
+	internal Transform[]  waypoint;
+
+	private int  currentWaypoint;
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+		Vector3 target;
+		Vector3 distance = default(Vector3);
+
+		// Moves on to the next waypoint within 1 unit. Past the last one, distance stays zero.
+		if(currentWaypoint < waypoint.Length)
+		{
+			Debug.Log(waypoint[currentWaypoint]);
+			target = waypoint[currentWaypoint].position;
+
+			distance = target - transform.position;
+
+			if(!(distance.magnitude >= 1))
+				currentWaypoint++;
+		}
+
+		// Only the y component of the quaternion is blended and copied over, not a full rotation.
+		float lerpedY = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(distance), Time.deltaTime * 5).y;
+		Quaternion rotation = transform.rotation;
+		rotation.y = lerpedY;
+		transform.rotation = rotation;
+	}
+}
