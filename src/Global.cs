@@ -117,7 +117,7 @@ public class Global : MonoBehaviour {
 	public static bool IS_SCORES_GET = false;
 	public static string PLAYER_FB_ID = string.Empty;
 
-	public static Dictionary<string, int> FACEBOOK_FRIENDS;
+	public static Dictionary<string, int> FACEBOOK_FRIENDS = new Dictionary<string, int>();
 
 	public static int MAGNET_POWER_UP_TIME = 0;
 	public static int BOOST_POWER_UP_TIME = 0;

@@ -75,9 +75,8 @@ public class PoolProceduralMapGenerator1 : MonoBehaviour
 				}
 			}
 			prevRandomNumber = randomNumber;
-			// path is never assigned here and index starts at 1, so it must come from the
-			// Inspector with more than count entries.
-			path[index] = ((Transform)paths[randomNumber]);
+			// The picked pool's segments become path, and one of them is placed next.
+			path = (Transform[])((UnityScript.Lang.Array)paths[randomNumber]).ToBuiltin(typeof(Transform));
 			randomNumber1 = UnityEngine.Random.Range(0, path.Length);
 			// Each new segment starts at the "End" child of the previous one; e.g. a segment named
 			// "A" needs a child named "AEnd".

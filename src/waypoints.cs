@@ -3,12 +3,21 @@ using UnityEngine;
 [System.Serializable]
 public class Waypoints : MonoBehaviour
 {
-	internal Transform[]  waypoint;
+	internal Transform[]  waypoint = new Transform[0];
 
 	private int  currentWaypoint;
 
 	public virtual void Start()
 	{
+	}
+
+	/// <summary>
+	/// WaypointTrigger hands over the waypoints of the piece the person has entered.
+	/// </summary>
+	public virtual void SetWayPoints(Transform[] wayPoints)
+	{
+		waypoint = wayPoints;
+		currentWaypoint = 0;
 	}
 
 	public virtual void Update()
