@@ -207,14 +207,11 @@ public class SpringPanel : MonoBehaviour
 
 public static class NGUITools
 {
-	/// <summary>Sets the object and every object under it active or inactive.</summary>
+	/// <summary>Sets the object active or inactive; the active state nests, so the objects under it keep their own.</summary>
 	public static void SetActive(GameObject go, bool state)
 	{
-		if (go == null)
-			return;
-		go.SetActive(state);
-		foreach (Transform child in go.transform)
-			SetActive(child.gameObject, state);
+		if (go != null)
+			go.SetActive(state);
 	}
 
 	public static GameObject AddChild(GameObject parent, GameObject prefab)

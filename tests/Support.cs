@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test as a fresh start of the game: the engine reset, the game's statics back to
+/// their first values, an empty save folder, a seeded Random, and the example's level builders.
+/// </summary>
+static class Support
+{
+	static Dictionary<FieldInfo, object> statics;
+
+	public static void Fresh(int seed = 1)
+	{
+		Host.Reset();
+		if (statics == null)
+		{
+			statics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(Global).Assembly.GetTypes())
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						statics[f] = f.GetValue(null);
+		}
+		foreach (var entry in statics)
+			entry.Key.SetValue(null, entry.Value is Array a ? a.Clone() : entry.Value);
+		AudioController.StopAll(0);
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "riverrush-tests", Guid.NewGuid().ToString("N"));
+		Host.Seed(seed);
+		Levels.Register();
+	}
+
+	/// <summary>A fresh start of the game on its menu.</summary>
+	public static void Menu(Action<RiverRushDataTemplate> saved = null)
+	{
+		Fresh();
+		if (saved != null)
+			Save(saved);
+		Host.Load(0);
+		Host.Run(1);
+	}
+
+	/// <summary>A fresh start on the game level, as Unity would open it, the cutscene already seen once.</summary>
+	public static void Game(Action<RiverRushDataTemplate> saved = null)
+	{
+		Fresh();
+		Save(t =>
+		{
+			t.PlayCutscene = true;
+			if (saved != null)
+				saved(t);
+		});
+		Host.Load(1);
+		Host.Run(1);
+	}
+
+	/// <summary>Plays the cutscene from 22 s to its end, and the raft's first seconds on the track.</summary>
+	public static void Ride(float seconds = 15)
+	{
+		Host.Wait(seconds);
+	}
+
+	public static T Get<T>(string name) where T : Component
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, name + " is not active");
+		return go.GetComponent<T>();
+	}
+
+	public static string Text(string name)
+	{
+		return Get<UILabel>(name).text;
+	}
+
+	public static bool Shown(string name)
+	{
+		return GameObject.Find(name) != null;
+	}
+
+	public static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, name + " is not active");
+		go.SendMessage("OnClick");
+	}
+
+	public static void Send(string name, string message, object value = null)
+	{
+		GameObject go = GameObject.Find(name);
+		if (value == null)
+			go.SendMessage(message);
+		else
+			go.SendMessage(message, value);
+	}
+
+	public static RiverRushDataTemplate Saved()
+	{
+		return new JsonFxRiverRush().ReadJsonData();
+	}
+
+	public static void Save(Action<RiverRushDataTemplate> change)
+	{
+		RiverRushDataTemplate t = Saved();
+		change(t);
+		new JsonFxRiverRush().WriteJsonData(t);
+	}
+
+	public static void NoFaults()
+	{
+		Assert.Empty(Host.Exceptions);
+	}
+}
