@@ -2,7 +2,8 @@
 // The game reaches it through the http_proxy environment variable, so requests arrive in absolute
 // form ("GET http://riverrush.example/RiverRush/user/get_elist_data?Email=... HTTP/1.1");
 // origin-form requests ("GET /RiverRush/user/...") are answered the same way.
-// Usage: ElistServer PORT   (listens on 127.0.0.1, runs until killed, keeps sign-ups in memory)
+// Usage: ElistServer PORT [PARENT_PID]   (listens on 127.0.0.1 and keeps sign-ups in memory; runs
+// until killed, or until the process PARENT_PID has ended)
 
 using System;
 using System.Collections.Concurrent;
@@ -36,6 +37,19 @@ static class Program
 			Console.Error.WriteLine("usage: ElistServer PORT");
 			return 2;
 		}
+		int parent;
+		if (args.Length > 1 && int.TryParse(args[1], out parent))
+			_ = Task.Run(() =>
+			{
+				try
+				{
+					System.Diagnostics.Process.GetProcessById(parent).WaitForExit();
+				}
+				catch (ArgumentException)
+				{
+				}
+				Environment.Exit(0);
+			});
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine("ElistServer listening on 127.0.0.1:" + port);
