@@ -404,13 +404,14 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void WebRequestInternalWithoutNetworkThrowsOnTheEmptyReply()
+	public void WebRequestInternalFetchesThroughTheServerAndLogsItsData()
 	{
+		ElistServerProcess.Start();
+		ElistServerProcess.Ask("register_elist?FirstName=Ann&LastName=Lee&Email=web%40example.com");
 		Support.Menu();
-		Host.SetNetwork(false);
-		Support.Send("MenuManager", "WWWRequestInternal", "http://riverrush.example/RiverRush/user");
-		Assert.Empty(Host.Exceptions);
-		Host.Run(1);
-		Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
+		Support.Send("MenuManager", "WWWRequestInternal", "http://riverrush.example/RiverRush/user/get_elist_data?Email=web%40example.com");
+		Host.Run(2);
+		Support.NoFaults();
+		Assert.Equal("null", Host.Logs[Host.Logs.Count - 1]);
 	}
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -112,5 +116,50 @@ static class Support
 	public static void NoFaults()
 	{
 		Assert.Empty(Host.Exceptions);
+	}
+}
+
+/// <summary>The e-list server stand-in, started once per test run, reached through http_proxy.</summary>
+static class ElistServerProcess
+{
+	static Process server;
+	public static int Port;
+
+	public static void Start()
+	{
+		if (server != null)
+			return;
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "stubs")))
+			dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar)) ?? throw new DirectoryNotFoundException("stubs/");
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+		info.ArgumentList.Add(Path.Combine(dir, "stubs", "ElistServer", "bin", "Debug", "net10.0", "ElistServer.dll"));
+		info.ArgumentList.Add(Port.ToString());
+		info.ArgumentList.Add(Environment.ProcessId.ToString());
+		server = Process.Start(info);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+		{
+			if (!server.HasExited)
+				server.Kill();
+		};
+		string line;
+		while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+		{
+		}
+		if (line == null)
+			throw new InvalidOperationException("ElistServer did not start");
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
+	}
+
+	/// <summary>Asks the server directly.</summary>
+	public static string Ask(string call)
+	{
+		Start();
+		using (HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }))
+			return client.GetStringAsync("http://127.0.0.1:" + Port + "/RiverRush/user/" + call).Result;
 	}
 }
