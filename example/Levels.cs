@@ -368,7 +368,7 @@ public static class Levels
 		drops.guiAtlas = Widget<UIAtlas>(root, "GUIAtlas");
 		drops.dropSprites = new[] { "drop" };
 
-		GameObject boat = Make("Boat", null, 0, 0.5f, 6);
+		GameObject boat = Make("Boat", null, 0, 0.25f, 6);
 		game.boat = boat;
 		Rigidbody body = boat.AddComponent<Rigidbody>();
 		body.mass = 1000;
