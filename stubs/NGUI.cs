@@ -102,11 +102,15 @@ public abstract class UITweener : MonoBehaviour
 	[NonSerialized]
 	bool forward = true;
 
-	protected void Restart()
+	/// <summary>Gets or adds the tween on go and plays it from the start over duration.</summary>
+	protected static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
-		factor = 0;
-		forward = true;
-		enabled = true;
+		T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+		tween.duration = duration;
+		tween.factor = 0;
+		tween.forward = true;
+		tween.enabled = true;
+		return tween;
 	}
 
 	public void Play(bool forward)
@@ -138,11 +142,9 @@ public class TweenScale : UITweener
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 to)
 	{
-		TweenScale tween = go.GetComponent<TweenScale>() ?? go.AddComponent<TweenScale>();
+		TweenScale tween = Begin<TweenScale>(go, duration);
 		tween.from = go.transform.localScale;
 		tween.to = to;
-		tween.duration = duration;
-		tween.Restart();
 		return tween;
 	}
 
@@ -159,11 +161,9 @@ public class TweenPosition : UITweener
 
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 to)
 	{
-		TweenPosition tween = go.GetComponent<TweenPosition>() ?? go.AddComponent<TweenPosition>();
+		TweenPosition tween = Begin<TweenPosition>(go, duration);
 		tween.from = go.transform.localPosition;
 		tween.to = to;
-		tween.duration = duration;
-		tween.Restart();
 		return tween;
 	}
 
