@@ -69,7 +69,7 @@ public static class Program
 		{
 			case "run": Host.Run(int.Parse(words[1])); break;
 			case "wait": Host.Wait(Number(words[1])); break;
-			case "key": Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Host.Run(1); Host.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+			case "key": Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Host.Run(1); break;
 			case "tilt": Host.Tilt(Number(words[1])); break;
 			case "axis": Host.Axis(words[1], Number(words[2])); break;
 			case "input": Input(Find(words[1]), line.Split(' ', 3)[2]); break;

@@ -50,7 +50,6 @@ public class UIPopupList : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public bool repositionNow;
-	public float cellWidth = 200;
 	public float cellHeight = 200;
 
 	void Start()
@@ -75,21 +74,11 @@ public class UIButtonMessage : MonoBehaviour
 {
 	public GameObject target;
 	public string functionName;
-	public bool includeChildren;
 
 	void OnClick()
 	{
-		if (string.IsNullOrEmpty(functionName))
-			return;
-		Send(target != null ? target.transform : transform);
-	}
-
-	void Send(Transform t)
-	{
-		t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		if (includeChildren)
-			foreach (Transform child in t)
-				Send(child);
+		if (!string.IsNullOrEmpty(functionName))
+			(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

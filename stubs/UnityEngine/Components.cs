@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
-		public float depth;
 
 		public Rect pixelRect
 		{
@@ -100,25 +98,6 @@ namespace UnityEngine
 		public AnimationState this[string name]
 		{
 			get { return States.TryGetValue(name, out AnimationState s) ? s : null; }
-		}
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			clip.name = newName;
-			List<AnimationClip> list = new List<AnimationClip>(clips) { clip };
-			clips = list.ToArray();
-			States[newName] = new AnimationState(clip);
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in States.Values)
-					if (s.enabled)
-						return true;
-				return false;
-			}
 		}
 
 		public bool Play()

@@ -132,11 +132,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Normalize()
-		{
-			this = normalized;
-		}
-
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
 		public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -164,11 +159,6 @@ namespace UnityEngine
 			}
 			float d = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
 			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
-		{
-			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -462,7 +452,6 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI * 2f / 360f;
 		public const float Rad2Deg = 1f / Deg2Rad;
-		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
@@ -476,18 +465,13 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
 		// 1 for zero or positive, -1 for negative.
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
 		// Halves round to even (Math.Round default), as Unity does.
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 		public static float Clamp(float value, float min, float max)
 		{
@@ -515,11 +499,6 @@ namespace UnityEngine
 		public static float Repeat(float t, float length)
 		{
 			return Clamp(t - Floor(t / length) * length, 0f, length);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 		}
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
@@ -584,13 +563,9 @@ namespace UnityEngine
 		}
 
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92f, 0.016f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
 		public override string ToString()
 		{
@@ -613,24 +588,14 @@ namespace UnityEngine
 			m_height = height;
 		}
 
-		public float x { get { return m_x; } set { m_x = value; } }
-		public float y { get { return m_y; } set { m_y = value; } }
-		public float width { get { return m_width; } set { m_width = value; } }
-		public float height { get { return m_height; } set { m_height = value; } }
-
-		// Setting a min edge keeps the matching max edge where it was; setting a max edge changes the size.
-		public float xMin { get { return m_x; } set { float max = xMax; m_x = value; m_width = max - m_x; } }
-		public float yMin { get { return m_y; } set { float max = yMax; m_y = value; m_height = max - m_y; } }
-		public float xMax { get { return m_x + m_width; } set { m_width = value - m_x; } }
-		public float yMax { get { return m_y + m_height; } set { m_height = value - m_y; } }
-
-		public Vector2 center { get { return new Vector2(m_x + m_width / 2f, m_y + m_height / 2f); } }
-
-		// Min edges inclusive, max edges exclusive.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
+		public float x { get { return m_x; } }
+		public float y { get { return m_y; } }
+		public float width { get { return m_width; } }
+		public float height { get { return m_height; } }
+		public float xMin { get { return m_x; } }
+		public float yMin { get { return m_y; } }
+		public float xMax { get { return m_x + m_width; } }
+		public float yMax { get { return m_y + m_height; } }
 	}
 
 	public static class Random

@@ -267,17 +267,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
@@ -351,7 +345,6 @@ namespace UnityEngine
 		public Camera camera { get { return owner.camera; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public GUITexture guiTexture { get { return owner.guiTexture; } }
-		public GUIText guiText { get { return owner.guiText; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 		public Animation animation { get { return owner.animation; } }
 	}
@@ -406,11 +399,6 @@ namespace UnityEngine
 		{
 			Host.Call(this, methodName, value, value != null);
 			return null;
-		}
-
-		public void StopAllCoroutines()
-		{
-			Host.coroutines.RemoveAll(c => c.owner == this);
 		}
 
 		public static void print(object message)
@@ -479,12 +467,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -532,12 +514,12 @@ namespace UnityEngine
 			return children.ToArray().GetEnumerator();
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));

@@ -18,8 +18,7 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
-		public float drag;
-		public float angularDrag = 0.05f;
+		const float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		[NonSerialized]
@@ -43,7 +42,7 @@ namespace UnityEngine
 			AddForce(transform.TransformDirection(f), mode);
 		}
 
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
+		void AddTorque(Vector3 t, ForceMode mode)
 		{
 			Vector3 inertia = Inertia();
 			Vector3 local = transform.InverseTransformDirection(t);
@@ -80,7 +79,6 @@ namespace UnityEngine
 			if (useGravity)
 				velocity += Physics.gravity * dt;
 			velocity += force * dt + impulse;
-			velocity *= Mathf.Clamp01(1 - drag * dt);
 			angularVelocity += torque * dt + angularImpulse;
 			angularVelocity *= Mathf.Clamp01(1 - angularDrag * dt);
 			if (angularVelocity.magnitude > 7)
@@ -137,7 +135,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 
 		public GameObject gameObject
 		{
@@ -273,10 +270,8 @@ namespace UnityEngine
 			}
 			else
 			{
-				Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-				Vector3 relative = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
-				Deliver(a, "OnCollision" + phase, new Collision { collider = b, rigidbody = rb, relativeVelocity = relative });
-				Deliver(b, "OnCollision" + phase, new Collision { collider = a, rigidbody = ra, relativeVelocity = -relative });
+				Deliver(a, "OnCollision" + phase, new Collision { collider = b, rigidbody = b.attachedRigidbody });
+				Deliver(b, "OnCollision" + phase, new Collision { collider = a, rigidbody = a.attachedRigidbody });
 			}
 		}
 

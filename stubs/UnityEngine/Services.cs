@@ -26,7 +26,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Time
@@ -50,11 +49,6 @@ namespace UnityEngine
 			return Host.keysDown.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return Host.keysHeld.Contains(key);
-		}
-
 		public static float GetAxis(string axisName)
 		{
 			return Host.axes.TryGetValue(axisName, out float value) ? value : 0f;
@@ -65,18 +59,17 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
 	{
 		public static int width = 960;
 		public static int height = 640;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout;
 
 		public static Resolution currentResolution
 		{
-			get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
+			get { return new Resolution { width = width, height = height }; }
 		}
 	}
 
@@ -199,21 +192,10 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 
 		public static int GetInt(string key, int defaultValue = 0)
@@ -222,26 +204,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value)
-		{
-			Set(key, value);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
 		{
 			Set(key, value);
 		}
