@@ -134,7 +134,6 @@ namespace UnityEngine
 	public sealed class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
 
 		public GameObject gameObject
 		{
@@ -150,18 +149,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider == null ? null : collider.attachedRigidbody; }
-		}
 	}
 
 	public static class Physics
@@ -270,8 +258,8 @@ namespace UnityEngine
 			}
 			else
 			{
-				Deliver(a, "OnCollision" + phase, new Collision { collider = b, rigidbody = b.attachedRigidbody });
-				Deliver(b, "OnCollision" + phase, new Collision { collider = a, rigidbody = a.attachedRigidbody });
+				Deliver(a, "OnCollision" + phase, new Collision { collider = b });
+				Deliver(b, "OnCollision" + phase, new Collision { collider = a });
 			}
 		}
 
@@ -317,7 +305,7 @@ namespace UnityEngine
 				if (miss || near > far || near < 0 || near > best)
 					continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+				hitInfo = new RaycastHit { collider = c, distance = near };
 			}
 			return hitInfo.collider != null;
 		}
