@@ -22,8 +22,11 @@ static class Support
 	public static void Fresh(int seed = 1)
 	{
 		Host.Reset();
+		string saves = Path.Combine(Path.GetTempPath(), "riverrush-tests");
 		if (statics == null)
 		{
+			if (Directory.Exists(saves))
+				Directory.Delete(saves, true);
 			statics = new Dictionary<FieldInfo, object>();
 			foreach (Type type in typeof(Global).Assembly.GetTypes())
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -33,7 +36,7 @@ static class Support
 		foreach (var entry in statics)
 			entry.Key.SetValue(null, entry.Value is Array a ? a.Clone() : entry.Value);
 		AudioController.StopAll(0);
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "riverrush-tests", Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = Path.Combine(saves, Guid.NewGuid().ToString("N"));
 		Host.Seed(seed);
 		Levels.Register();
 	}
