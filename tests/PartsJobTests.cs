@@ -457,4 +457,15 @@ public class PartsJobTests
 		Assert.False(Support.Shown("Raft"));
 		Support.NoFaults();
 	}
+
+	[Fact]
+	public void FpsCountsFramesOverRealTimeEvenWhenGameTimeStops()
+	{
+		Support.Fresh();
+		FPS fps = Obj("FPS").AddComponent<FPS>();
+		Time.timeScale = 0;
+		Host.Wait(1.2f);
+		Assert.Equal(50f, (float)typeof(FPS).GetField("fps", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fps), 1);
+		Support.NoFaults();
+	}
 }

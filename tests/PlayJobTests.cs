@@ -521,4 +521,14 @@ public class PlayJobTests
 		Assert.InRange(go.transform.eulerAngles.y, 10, 89);
 		Support.NoFaults();
 	}
+
+	[Fact]
+	public void RaftClampAngleMirrorsAbove180AndWrapsNegativesInto360()
+	{
+		Support.Game();
+		Player player = Support.Get<GameManager>("GameManager").boat.GetComponent<Player>();
+		Assert.Equal(10, player.ClampAngle(350, -20, 20));
+		Assert.Equal(20, player.ClampAngle(200, -20, 20));
+		Assert.Equal(350, player.ClampAngle(-10, -20, 20));
+	}
 }
