@@ -39,15 +39,19 @@ public static class Levels
 		return Make(name, parent).AddComponent<T>();
 	}
 
-	/// <summary>Buttons named after the message they send to target: "OnPlay" makes PlayButton.</summary>
+	/// <summary>A button named after the message it sends to target: "OnPlay" makes PlayButton.</summary>
+	static GameObject Button(GameObject parent, GameObject target, string function)
+	{
+		UIButtonMessage button = Make(function.Substring(2) + "Button", parent).AddComponent<UIButtonMessage>();
+		button.target = target;
+		button.functionName = function;
+		return button.gameObject;
+	}
+
 	static void Buttons(GameObject parent, GameObject target, params string[] functions)
 	{
 		foreach (string function in functions)
-		{
-			UIButtonMessage button = Make(function.Substring(2) + "Button", parent).AddComponent<UIButtonMessage>();
-			button.target = target;
-			button.functionName = function;
-		}
+			Button(parent, target, function);
 	}
 
 	static BoxCollider Box(GameObject go, float x, float y, float z, bool trigger, string tag = null)
@@ -76,6 +80,20 @@ public static class Levels
 		fixtures.nameLabel = Label(row, "Name");
 		fixtures.scoreLabel = Label(row, "Score");
 		return Host.Prefab(row);
+	}
+
+	/// <summary>The settings panel both levels hold, with a button sending back to target.</summary>
+	static UIPanel Settings(GameObject root, GameObject target, string back, out UISlider audio, out GameObject muted, out GameObject sensitivity, out UISlider sensitivitySlider, out UIPopupList control)
+	{
+		UIPanel panel = Panel(root, "SettingsPanel");
+		audio = Widget<UISlider>(panel.gameObject, "AudioSlider");
+		muted = Make("AudioDisabledBackGround", panel.gameObject);
+		sensitivity = Make("Sensitivity", panel.gameObject);
+		sensitivitySlider = Widget<UISlider>(sensitivity, "SensitivitySlider");
+		control = Widget<UIPopupList>(panel.gameObject, "ActiveControl");
+		control.items = new System.Collections.Generic.List<string> { "  Accelerometer", "  Touch Button" };
+		Buttons(panel.gameObject, target, back);
+		return panel;
 	}
 
 	static void BuildMenu()
@@ -151,22 +169,11 @@ public static class Levels
 		menu.popupMessage = Label(popup, "PopupMessage");
 		menu.popupSpinner = Widget<Rotator>(popup, "PopupSpinner");
 		menu.popupSpinner.gameObject.SetActive(false);
-		menu.popupCloseButton = Make("PopupCloseButton", popup);
-		UIButtonMessage close = menu.popupCloseButton.AddComponent<UIButtonMessage>();
-		close.target = menuObject;
-		close.functionName = "OnPopupClose";
+		menu.popupCloseButton = Button(popup, menuObject, "OnPopupClose");
 		menu.popupCloseButton.SetActive(false);
 
-		menu.settingsPanel = Panel(root, "SettingsPanel");
-		GameObject settings = menu.settingsPanel.gameObject;
-		menu.audioSlider = Widget<UISlider>(settings, "AudioSlider");
-		menu.audioDisabledBackGround = Make("AudioDisabledBackGround", settings);
-		menu.sensitivity = Make("Sensitivity", settings);
-		menu.sensitivitySlider = Widget<UISlider>(menu.sensitivity, "SensitivitySlider");
-		menu.activeControl = Widget<UIPopupList>(settings, "ActiveControl");
-		menu.activeControl.items = new System.Collections.Generic.List<string> { "  Accelerometer", "  Touch Button" };
-		Buttons(settings, menuObject, "OnMenu");
-		NGUITools.SetActive(settings, false);
+		menu.settingsPanel = Settings(root, menuObject, "OnMenu", out menu.audioSlider, out menu.audioDisabledBackGround, out menu.sensitivity, out menu.sensitivitySlider, out menu.activeControl);
+		NGUITools.SetActive(menu.settingsPanel.gameObject, false);
 
 		menu.shopPanel = Panel(root, "ShopPanel");
 		GameObject shop = menu.shopPanel.gameObject;
@@ -306,15 +313,7 @@ public static class Levels
 		game.pauseUI = Make("PauseUI", root);
 		Buttons(game.pauseUI, managerObject, "OnResume", "OnSettings", "OnMenu");
 
-		game.settingsPanel = Panel(root, "SettingsPanel");
-		GameObject settings = game.settingsPanel.gameObject;
-		game.audioSlider = Widget<UISlider>(settings, "AudioSlider");
-		game.audioDisabledBackGround = Make("AudioDisabledBackGround", settings);
-		game.sensitivity = Make("Sensitivity", settings);
-		game.sensitivitySlider = Widget<UISlider>(game.sensitivity, "SensitivitySlider");
-		game.activeControl = Widget<UIPopupList>(settings, "ActiveControl");
-		game.activeControl.items = new System.Collections.Generic.List<string> { "  Accelerometer", "  Touch Button" };
-		Buttons(settings, managerObject, "OnBack");
+		game.settingsPanel = Settings(root, managerObject, "OnBack", out game.audioSlider, out game.audioDisabledBackGround, out game.sensitivity, out game.sensitivitySlider, out game.activeControl);
 
 		game.highScoreUI = Make("HighScoreUI", root);
 		GameObject high = game.highScoreUI;
@@ -343,14 +342,8 @@ public static class Levels
 		game.popupMessage = Label(popup, "PopupMessage");
 		game.popupSpinner = Widget<Rotator>(popup, "PopupSpinner");
 		game.popupSpinner.gameObject.SetActive(false);
-		game.popupCloseButton = Make("PopupCloseButton", popup);
-		game.popUpGoButton = Make("PopUpGoButton", popup);
-		UIButtonMessage close = game.popupCloseButton.AddComponent<UIButtonMessage>();
-		close.target = managerObject;
-		close.functionName = "OnPopupClose";
-		UIButtonMessage go = game.popUpGoButton.AddComponent<UIButtonMessage>();
-		go.target = managerObject;
-		go.functionName = "OnPopUpGoLike";
+		game.popupCloseButton = Button(popup, managerObject, "OnPopupClose");
+		game.popUpGoButton = Button(popup, managerObject, "OnPopUpGoLike");
 		game.popupCloseButton.SetActive(false);
 		game.popUpGoButton.SetActive(false);
 

@@ -370,7 +370,7 @@ public class GameJobTests
 		Assert.Equal("Failed to connect facebook please try again.", Support.Text("PopupMessage"));
 		Support.Send("GameManager", "FacebookConnected");
 		Assert.True(Global.IS_FACEBOOK_CONNECTED && Support.Saved().FBConnect);
-		Assert.True(Support.Shown("PopUpGoButton"));
+		Assert.True(Support.Shown("PopUpGoLikeButton"));
 		Assert.Equal("Like Valriria’s Facebook page to claim your 5000 coins.", Support.Text("PopupMessage"));
 		Support.NoFaults();
 	}
@@ -382,7 +382,7 @@ public class GameJobTests
 		Support.Click("PlayButton");
 		Host.Wait(2.1f);
 		Support.Send("GameManager", "FacebookConnected");
-		Support.Click("PopUpGoButton");
+		Support.Click("PopUpGoLikeButton");
 		Assert.True(Global.LIKE_FROM_GARVADOR);
 		Host.Run(2);
 		Assert.False(Global.LIKE_FROM_GARVADOR);
