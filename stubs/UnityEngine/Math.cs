@@ -501,18 +501,8 @@ namespace UnityEngine
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
 		// Critically damped spring (exp approximated by 1 / (1 + x + 0.48x^2 + 0.235x^3)).
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
@@ -520,9 +510,6 @@ namespace UnityEngine
 			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
 			float change = current - target;
 			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
 			float temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;
 			float output = target + (change + temp) * exp;
@@ -538,7 +525,7 @@ namespace UnityEngine
 		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Time.deltaTime);
 		}
 	}
 
