@@ -173,11 +173,25 @@ namespace UnityEngine
 			return list;
 		}
 
+		/// <summary>The first enabled solid collider in the body's own hierarchy, not one under another body.</summary>
 		internal static Collider SolidColliderOf(Rigidbody body)
 		{
-			foreach (Collider c in Colliders())
-				if (!c.isTrigger && c.attachedRigidbody == body)
-					return c;
+			return SolidColliderUnder(body.transform, body);
+		}
+
+		static Collider SolidColliderUnder(Transform t, Rigidbody body)
+		{
+			if (!t.gameObject.live || (t.rigidbody && t.rigidbody != body))
+				return null;
+			foreach (Component c in t.gameObject.components)
+				if (c is Collider col && col.enabled && !col.destroyed && !col.isTrigger)
+					return col;
+			foreach (Transform child in t)
+			{
+				Collider found = SolidColliderUnder(child, body);
+				if (found)
+					return found;
+			}
 			return null;
 		}
 
