@@ -208,15 +208,18 @@ namespace UnityEngine
 			foreach (Rigidbody body in bodies)
 				body.Integrate(dt);
 			List<Collider> all = Colliders();
+			Dictionary<Collider, Rigidbody> bodyOf = new Dictionary<Collider, Rigidbody>();
+			foreach (Collider c in all)
+				bodyOf[c] = c.attachedRigidbody;
 			Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>();
 			foreach (Collider a in all)
 			{
-				Rigidbody body = a.attachedRigidbody;
+				Rigidbody body = bodyOf[a];
 				if (body == null)
 					continue;
 				foreach (Collider b in all)
 				{
-					Rigidbody other = b.attachedRigidbody;
+					Rigidbody other = bodyOf[b];
 					if (a == b || other == body || (other != null && now.ContainsKey((b, a))))
 						continue;
 					bool trigger = a.isTrigger || b.isTrigger;
