@@ -429,7 +429,7 @@ public static class Levels
 		generator.letterPlacement = 110;
 		GameObject trigger = Make("PathTrigger");
 		Box(trigger, 16, 6, 2, true);
-		trigger.AddComponent<GarvadorPathTrigger>().preAllocation = 2;
+		trigger.AddComponent<GarvadorPathTrigger>().preAllocation = 4;
 		generator.pathTrigger = trigger.transform;
 		foreach (GameObject prefab in pool.prefabs)
 		{

@@ -88,26 +88,34 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void TrackWaterfallRunEndsAtTheRiverThenTwoStraightDownsAndNoNewRunWhileOneIsKept()
+	public void TrackWaterfallRunEndsAtTheRiverThenTwoStraightDownsAndTheTriggerMovesPastThemAndNoNewRunWhileOneIsKept()
 	{
 		Support.Game();
+		Transform trigger = GameObject.Find("PathTrigger").transform;
+		int count = trigger.GetComponent<GarvadorPathTrigger>().preAllocation;
 		List<GameObject> run = new List<GameObject>();
 		for (int i = 0; i < 30 && !run.Exists(p => p.name == "SmallWaterFall"); i++)
-			run = More(2);
+			run = More(count);
 		string names = string.Join(",", run.SkipWhile(p => p.name != "SmallWaterFall").Select(p => p.name));
 		Assert.Matches("^SmallWaterFall,WatreFallStart,(WatreFallTile,){1,3}River$", names);
-		Assert.Equal(run.Last().GetComponent<PathFixtures>().pathTrigger.position, GameObject.Find("PathTrigger").transform.position);
-		List<GameObject> exit = More(2);
-		Assert.Equal(new[] { "StraightDown", "StraightDown" }, exit.Select(p => p.name));
+		Assert.Equal(run.Last().GetComponent<PathFixtures>().pathTrigger.position, trigger.position);
+		List<GameObject> exit = More(count);
+		Assert.Equal(new[] { "StraightDown", "StraightDown" }, exit.Take(2).Select(p => p.name));
+		Assert.Equal(exit[2].GetComponent<PathFixtures>().pathTrigger.position, trigger.position);
 		Chained(Track());
-		foreach (GameObject p in exit.Append(run.Last()))
+		foreach (GameObject p in exit.Take(2).Append(run.Last()))
 		{
 			Assert.Contains(Contents(p), c => c.name == "Magnet");
 			Assert.Equal(9, Contents(p).Count(c => c.name == "ButterFlyCoin"));
 		}
 		Assert.DoesNotContain(Contents(exit[0]), c => c.GetComponent<ObstacleHitNew>());
+		Support.Send("GameManager", "OnCutSceneEnd");
+		Host.Wait(1.1f);
+		GameObject last = Track().Last();
+		Enter(GameObject.Find("Boat"), trigger);
+		Assert.NotEqual(last, Track().Last());
 		while (Track().Exists(p => p.CompareTag("WaterFall")))
-			Assert.DoesNotContain(More(2), p => p.name == "SmallWaterFall");
+			Assert.DoesNotContain(More(count), p => p.name == "SmallWaterFall");
 		Support.NoFaults();
 	}
 
