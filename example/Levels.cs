@@ -87,10 +87,16 @@ public static class Levels
 	{
 		UIPanel panel = Panel(root, "SettingsPanel");
 		audio = Widget<UISlider>(panel.gameObject, "AudioSlider");
+		audio.eventReceiver = target;
+		audio.functionName = "OnAudio";
 		muted = Make("AudioDisabledBackGround", panel.gameObject);
 		sensitivity = Make("Sensitivity", panel.gameObject);
 		sensitivitySlider = Widget<UISlider>(sensitivity, "SensitivitySlider");
+		sensitivitySlider.eventReceiver = target;
+		sensitivitySlider.functionName = "OnSensitivity";
 		control = Widget<UIPopupList>(panel.gameObject, "ActiveControl");
+		control.eventReceiver = target;
+		control.functionName = "OnControls";
 		control.items = new System.Collections.Generic.List<string> { "  Accelerometer", "  Touch Button" };
 		Buttons(panel.gameObject, target, back);
 		return panel;

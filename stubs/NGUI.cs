@@ -10,9 +10,25 @@ public class UILabel : MonoBehaviour
 	public string text = "";
 }
 
+/// <summary>Sends functionName with the new value to eventReceiver when sliderValue changes.</summary>
 public class UISlider : MonoBehaviour
 {
-	public float sliderValue;
+	public GameObject eventReceiver;
+	public string functionName;
+	float value;
+
+	public float sliderValue
+	{
+		get { return value; }
+		set
+		{
+			if (this.value == value)
+				return;
+			this.value = value;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
 public class UIPanel : MonoBehaviour
@@ -40,21 +56,40 @@ public class UIAnchor : MonoBehaviour
 {
 }
 
+/// <summary>Sends functionName with the new selection to eventReceiver when selection changes.</summary>
 public class UIPopupList : MonoBehaviour
 {
-	public string selection = "";
+	public GameObject eventReceiver;
+	public string functionName;
 	public List<string> items = new List<string>();
+	string chosen = "";
+
+	public string selection
+	{
+		get { return chosen; }
+		set
+		{
+			if (chosen == value)
+				return;
+			chosen = value;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
-/// <summary>When repositionNow is set, lays the active children out in a column, child i at (0, -i * cellHeight, 0).</summary>
+/// <summary>
+/// Lays the active children out in a column, child i at (0, -i * cellHeight, 0), in the first Update
+/// after it is enabled (at its start too) and whenever repositionNow is set.
+/// </summary>
 public class UIGrid : MonoBehaviour
 {
 	public bool repositionNow;
 	public float cellHeight = 200;
 
-	void Start()
+	void OnEnable()
 	{
-		Update();
+		repositionNow = true;
 	}
 
 	void Update()

@@ -170,23 +170,18 @@ public class GameJobTests
 		GameManager game = Manager();
 		Assert.False(game.sideLeftButton.activeSelf || game.sideRightButton.activeSelf);
 		game.audioSlider.sliderValue = 0.04f;
-		Support.Send("GameManager", "OnAudio");
 		Assert.Equal(0.04f, AudioListener.volume);
 		Assert.True(game.audioDisabledBackGround.activeSelf);
 		game.audioSlider.sliderValue = 0.05f;
-		Support.Send("GameManager", "OnAudio");
 		Assert.False(game.audioDisabledBackGround.activeSelf);
 		game.sensitivitySlider.sliderValue = 0.25f;
-		Support.Send("GameManager", "OnSensitivity");
 		Assert.Equal(10, Global.SENSITIVITY);
 		game.activeControl.selection = "  Touch Button";
-		Support.Send("GameManager", "OnControls");
 		Assert.True(Global.ACCELEROMETER_OFF && game.sideLeftButton.activeSelf && game.sideRightButton.activeSelf);
 		Assert.False(game.sensitivity.activeSelf);
 		Support.Send("GameManager", "OnSettings");
 		Assert.Equal("  Touch Button", game.activeControl.selection);
 		game.activeControl.selection = "  Accelerometer";
-		Support.Send("GameManager", "OnControls");
 		Assert.False(Global.ACCELEROMETER_OFF || game.sideLeftButton.activeSelf || game.sideRightButton.activeSelf);
 		Assert.True(game.sensitivity.activeSelf);
 		Support.NoFaults();
@@ -421,7 +416,7 @@ public class GameJobTests
 	{
 		Support.Game();
 		GameManager game = Manager();
-		Support.Send("GameManager", "GetFriendsScoreSuccess", new Dictionary<string, int> { { "Ann", 5 } });
+		Support.Send("GameManager", "GetFriendsScoreSuccess", new Dictionary<string, int> { { "Ann", 5 }, { "Bob", 3 } });
 		Assert.True(Global.IS_SCORES_GET);
 		Support.Send("GameManager", "OnPopupClose");
 		Assert.True(game.myScore.activeSelf && game.screen1.activeSelf != game.screen2.activeSelf);
@@ -438,7 +433,14 @@ public class GameJobTests
 		Support.Send("GameManager", "GraphMeSuccess");
 		Support.Send("GameManager", "OnPopupClose");
 		Assert.True(game.screen3.activeSelf && game.bgScreen.activeSelf && !game.myScore.activeSelf);
-		Assert.Equal("Ann", game.friendsGrid.transform.GetChild(0).GetComponent<ListFixtures>().nameLabel.text);
+		NGUITools.SetActive(game.highScoreUI, true);
+		Host.Run(1);
+		for (int i = 0; i < 2; i++)
+		{
+			Transform row = game.friendsGrid.transform.GetChild(i);
+			Assert.Equal(new[] { "Ann", "Bob" }[i], row.GetComponent<ListFixtures>().nameLabel.text);
+			Assert.Equal(new Vector3(0, -i * game.friendsGrid.cellHeight, 0), row.localPosition);
+		}
 		Support.NoFaults();
 	}
 }

@@ -190,29 +190,24 @@ public class MenuJobTests
 		Assert.False(Support.Shown("InitBackground"));
 		Assert.Equal("  Touch Button", Support.Get<UIPopupList>("ActiveControl").selection);
 		Assert.Equal(0.6f, Support.Get<UISlider>("AudioSlider").sliderValue);
-		Assert.Equal(0.5f, Support.Get<UISlider>("SensitivitySlider").sliderValue);
+		Assert.Equal(0.5f, Menu().sensitivitySlider.sliderValue);
+		Assert.False(Support.Shown("Sensitivity"));
 
 		Support.Get<UISlider>("AudioSlider").sliderValue = 0.04f;
-		Support.Send("MenuManager", "OnAudio");
 		Assert.Equal(0.04f, AudioListener.volume);
 		Assert.True(Support.Shown("AudioDisabledBackGround"));
 		Support.Get<UISlider>("AudioSlider").sliderValue = 0.05f;
-		Support.Send("MenuManager", "OnAudio");
 		Assert.False(Support.Shown("AudioDisabledBackGround"));
 
-		Support.Get<UISlider>("SensitivitySlider").sliderValue = 0.25f;
-		Support.Send("MenuManager", "OnSensitivity");
-		Assert.Equal(10, Global.SENSITIVITY);
-
 		UIPopupList control = Support.Get<UIPopupList>("ActiveControl");
-		control.selection = "  Touch Button";
-		Support.Send("MenuManager", "OnControls");
-		Assert.True(Global.ACCELEROMETER_OFF);
-		Assert.False(Support.Shown("Sensitivity"));
 		control.selection = "  Accelerometer";
-		Support.Send("MenuManager", "OnControls");
 		Assert.False(Global.ACCELEROMETER_OFF);
 		Assert.True(Support.Shown("Sensitivity"));
+		Support.Get<UISlider>("SensitivitySlider").sliderValue = 0.25f;
+		Assert.Equal(10, Global.SENSITIVITY);
+		control.selection = "  Touch Button";
+		Assert.True(Global.ACCELEROMETER_OFF);
+		Assert.False(Support.Shown("Sensitivity"));
 		Support.NoFaults();
 	}
 
@@ -358,9 +353,11 @@ public class MenuJobTests
 	[Fact]
 	public void FriendsLeaderboardAlternatesRowsCutsNamesAndReplacesEarlierRows()
 	{
-		Support.Menu();
+		Support.Menu(t => t.FBConnect = t.FbPageLiked = true);
 		Dictionary<string, int> friends = new Dictionary<string, int> { { "Ann", 300 }, { "Bartholomew Longname", 200 }, { "Cy", 100 } };
 		Support.Send("MenuManager", "GetFriendsScoreSuccess", friends);
+		Support.Click("FriendsButton");
+		Support.Send("MenuManager", "OnPopupClose");
 		Host.Run(1);
 		Transform grid = Menu().friendsGrid.transform;
 		Assert.Same(friends, Global.FACEBOOK_FRIENDS);
@@ -375,6 +372,7 @@ public class MenuJobTests
 			Assert.Equal((i + 1).ToString(), row.noLabel.text);
 			Assert.Equal(shown[i], row.nameLabel.text);
 			Assert.Equal(((3 - i) * 100).ToString(), row.scoreLabel.text);
+			Assert.Equal(new Vector3(0, -i * Menu().friendsGrid.cellHeight, 0), row.transform.localPosition);
 		}
 
 		Support.Send("MenuManager", "GetFriendsScoreSuccess", new Dictionary<string, int> { { "Dee", 7 } });
