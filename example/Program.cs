@@ -46,16 +46,16 @@ public static class Program
 		return go;
 	}
 
-	/// <summary>A friends list as name=score,name=score; anything else as text, which the message's parameter takes in.</summary>
+	/// <summary>A friends list when every pair is name=number (name=score,name=score); anything else as text, which the message's parameter takes in.</summary>
 	static object Argument(string text)
 	{
-		if (!text.Contains("="))
-			return text;
 		Dictionary<string, int> friends = new Dictionary<string, int>();
 		foreach (string pair in text.Split(','))
 		{
 			string[] parts = pair.Split('=');
-			friends[parts[0].Trim()] = int.Parse(parts[1]);
+			if (parts.Length != 2 || !int.TryParse(parts[1], out int score))
+				return text;
+			friends[parts[0].Trim()] = score;
 		}
 		return friends;
 	}
@@ -72,7 +72,7 @@ public static class Program
 			case "key": Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Host.Run(1); break;
 			case "tilt": Host.Tilt(Number(words[1])); break;
 			case "axis": Host.Axis(words[1], Number(words[2])); break;
-			case "input": Input(Find(words[1]), line.Split(' ', 3)[2]); break;
+			case "input": Input(Find(words[1]), words.Length > 2 ? line.Split(' ', 3)[2] : ""); break;
 			case "click": Find(words[1]).SendMessage("OnClick"); break;
 			case "send":
 				if (words.Length > 3)
