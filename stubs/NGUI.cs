@@ -10,11 +10,22 @@ public class UILabel : MonoBehaviour
 	public string text = "";
 }
 
-/// <summary>Sends functionName with the new value to eventReceiver when sliderValue changes.</summary>
-public class UISlider : MonoBehaviour
+/// <summary>A widget that sends functionName with its new value to eventReceiver when that value changes.</summary>
+public abstract class UIChangeMessage : MonoBehaviour
 {
 	public GameObject eventReceiver;
 	public string functionName;
+
+	protected void Changed(object value)
+	{
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>Sends its message when sliderValue changes.</summary>
+public class UISlider : UIChangeMessage
+{
 	float value;
 
 	public float sliderValue
@@ -25,8 +36,7 @@ public class UISlider : MonoBehaviour
 			if (this.value == value)
 				return;
 			this.value = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+			Changed(value);
 		}
 	}
 }
@@ -56,11 +66,9 @@ public class UIAnchor : MonoBehaviour
 {
 }
 
-/// <summary>Sends functionName with the new selection to eventReceiver when selection changes.</summary>
-public class UIPopupList : MonoBehaviour
+/// <summary>Sends its message when selection changes.</summary>
+public class UIPopupList : UIChangeMessage
 {
-	public GameObject eventReceiver;
-	public string functionName;
 	public List<string> items = new List<string>();
 	string chosen = "";
 
@@ -72,8 +80,7 @@ public class UIPopupList : MonoBehaviour
 			if (chosen == value)
 				return;
 			chosen = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+			Changed(value);
 		}
 	}
 }
