@@ -59,7 +59,7 @@ public class BoatCamera : MonoBehaviour {
 			transform.eulerAngles = angles;
 			 if(transform.rotation.eulerAngles.z >10 || transform.rotation.eulerAngles.z <-10)
 			 {
-				var tempEulerAngle = Mathf.Clamp(transform.rotation.eulerAngles.z, -10,10);
+				var tempEulerAngle = Mathf.Clamp(Mathf.DeltaAngle(0, transform.rotation.eulerAngles.z), -10,10);
 				var temp = transform.rotation ;
 				var changeEuler = temp.eulerAngles;
 				changeEuler.z  = tempEulerAngle;
@@ -82,6 +82,9 @@ public class BoatCamera : MonoBehaviour {
 			transform.position = target.position;
 			currentHeight = Mathf.Lerp (currentHeight, wantedHeight, heightDamping * Time.deltaTime * 1.1f);
 			 transform.position -= (target.forward)  * distance ;
+			var position = transform.position;
+			position.y = currentHeight;
+			transform.position = position;
 		}
 		}
 		 // Runs even after game over, so the camera stops moving but keeps facing the target.

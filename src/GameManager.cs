@@ -157,11 +157,14 @@ public class GameManager : MonoBehaviour
     public IEnumerator  WaitForInvitation()
     {
         yield return new WaitForSeconds(5);
-		// The 500 coins are added after a fixed 5 s, and a new gameTemplate is saved each time
-		// this runs.
-		gameTemplate.LifetimeCoins+=500;
-		json.WriteJsonData(gameTemplate);
-		popupMessage.text="You Have been Awarded 500 Coins";
+		// The 500 coins are added after a fixed 5 s, once, as FacebookDialogComplete's are.
+		if(!gameTemplate.FbFriendsPosted)
+		{
+			gameTemplate.FbFriendsPosted=true;
+			gameTemplate.LifetimeCoins+=500;
+			json.WriteJsonData(gameTemplate);
+			popupMessage.text="You Have been Awarded 500 Coins";
+		}
 		popupCloseButton.SetActive(true);
 		SwitchLoading(false);
 	yield return null;
@@ -634,6 +637,7 @@ public class GameManager : MonoBehaviour
 		
 		if (isElistRegisterWS)
 		{
+			isElistRegisterWS=false;
 			gameTemplate=json.ReadJsonData();
 			gameTemplate.LifetimeCoins+=2000;
 			gameTemplate.EListConnect=true;
@@ -842,6 +846,9 @@ public class GameManager : MonoBehaviour
         // The grid is disabled while rows are added and enabled again at the end, so it lays out
         // all rows in one pass.
         friendsGrid.enabled = false;
+        // Rows from an earlier showing are removed, so the friends are listed once.
+        foreach (Transform row in friendsGrid.transform)
+            Destroy(row.gameObject);
         int i=0;
         foreach (KeyValuePair<string,int> item in list)
         {

@@ -446,7 +446,7 @@ public class GarvadorProceduralMapGenerator : MonoBehaviour
 
 	/// <summary>
 	/// Places no obstacles at slots drawn from the piece's Obstacle points, with no slot twice in a
-	/// row. A piece with only one slot makes the re-roll loop spin forever.
+	/// row where the piece has more than one.
 	/// </summary>
 	public virtual void PlaceObstacle( int no)
 	{
@@ -460,7 +460,7 @@ public class GarvadorProceduralMapGenerator : MonoBehaviour
 				temp = UnityEngine.Random.Range(0, cPathInfo.Obstacle.Length);
 			
 				// prevRandom1 starts at 0, so slot 0 is also never taken first.
-				if(prevRandom1 == temp)
+				if(prevRandom1 == temp && cPathInfo.Obstacle.Length > 1)
 				{
 					while(prevRandom1 == temp)
 					{
@@ -491,7 +491,7 @@ public class GarvadorProceduralMapGenerator : MonoBehaviour
 			{
 				temp = UnityEngine.Random.Range( 0, cPathInfo.Coin.Length);
 			
-				if(prevRandom1 == temp)
+				if(prevRandom1 == temp && cPathInfo.Coin.Length > 1)
 				{
 					while(prevRandom1 == temp)
 					{

@@ -694,6 +694,8 @@ public class MenuManager : MonoBehaviour
         }
         object returndObject = Json.Deserialize(www.text);
         IDictionary search = returndObject as IDictionary;
+        if (isWWWError || search == null)
+            yield break;
         IDictionary data = search["Data"] as IDictionary;
         Prime31.Utils.logObject(data["PublishedAuthorise"]);
     }

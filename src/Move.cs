@@ -7,8 +7,7 @@ public class Move : MonoBehaviour {
 	}
 	
 	public void FixedUpdate () {
-		// transform.forward already points in world space, and Translate uses local space by
-		// default.
-		transform.Translate(transform.forward*Time.deltaTime);
+		// Translate uses local space by default, so local forward moves along transform.forward.
+		transform.Translate(Vector3.forward*Time.deltaTime);
 	}
 }

@@ -23,9 +23,8 @@ public class ObstacleIntegrated  : MonoBehaviour
 			material.shader = Shader.Find("Transparent/VertexLit");
 			material.mainTexture = texture;
 			Color color = material.color;
-			// Color alpha is normally in the 0 to 1 range, so 50 ends up fully opaque once
-			// clamped.
-			color.a = 50;
+			// Color alpha runs from 0 to 1: half see-through.
+			color.a = 0.5f;
 			material.color = color;
 		}
 		else

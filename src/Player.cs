@@ -195,14 +195,14 @@ public class Player : MonoBehaviour
             float angleBtw = 0;
 
             // eulerAngles reports 0..360, so a left tilt shows as a value near 360. Only values
-            // strictly between 25 and 335 reach the clamp. Those are positive, so they always
-            // clamp to 25.
+            // strictly between 25 and 335 reach the clamp, which takes them as -180..180, so a
+            // left tilt stops at -25 and a right one at 25.
             if (transform.localRotation.eulerAngles.z > 25)
             {
                 if (transform.localRotation.eulerAngles.z < 360 - 25)
                 {
                     UnityEngine.Debug.Log("ZRotation");
-                    float temp = Mathf.Clamp(transform.localRotation.eulerAngles.z, -25, 25);
+                    float temp = Mathf.Clamp(Mathf.DeltaAngle(0, transform.localRotation.eulerAngles.z), -25, 25);
 
                     Quaternion eulerRot = transform.localRotation;
                     Vector3 tempRot = eulerRot.eulerAngles;
@@ -219,7 +219,7 @@ public class Player : MonoBehaviour
                 if (transform.localRotation.eulerAngles.y < 360 - 25)
                 {
                     UnityEngine.Debug.Log("YRotation " + transform.localRotation.eulerAngles.y);
-                    float temp = Mathf.Clamp(transform.localRotation.eulerAngles.y, -25, 25);
+                    float temp = Mathf.Clamp(Mathf.DeltaAngle(0, transform.localRotation.eulerAngles.y), -25, 25);
 
                     Quaternion eulerRot = transform.localRotation;
                     Vector3 tempRot = eulerRot.eulerAngles;
@@ -437,7 +437,7 @@ public class Player : MonoBehaviour
             }
             if (minVelChk)
             {
-                if (magnitude < minVelocity)
+                if (magnitude < minVelocity && magnitude > 0)
                 {
                     // Scales the velocity up to the length minVelocity, the same way the cap above
                     // scales it down.
@@ -525,9 +525,11 @@ public class Player : MonoBehaviour
             transform.rotation = Quaternion.Slerp(transform.rotation, endRotation, i);
             yield return null;
         }
-        // The sideways weave starts only after the rotation finishes. It runs until isOnAir is
-        // cleared.
-        StartCoroutine(ControlBoatOnAir());
+        // The sideways weave starts only after the rotation finishes, while still airborne, and
+        // replaces one that an earlier tile started. It runs until isOnAir is cleared.
+        StopCoroutine("ControlBoatOnAir");
+        if (isOnAir)
+            StartCoroutine("ControlBoatOnAir");
         yield return null;
     }
 
@@ -547,6 +549,8 @@ public class Player : MonoBehaviour
             Global.isBoostOn = false;
             isGoldRush = false;
             trail.SetActive(false);
+            boostToggle = false;
+            sideForce = 1000;
         }
     }
 

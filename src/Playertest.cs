@@ -39,12 +39,17 @@ public class Playertest : MonoBehaviour
 				thisRigidBody.AddForce(Vector3.up * jumpForce);
 				StartCoroutine_Auto(AnimateJump());
 			}
-			// Runs every frame, so past 2000 distance the speed cap rises by 1 per frame, and by 2
-			// per frame past 5000; it is never reset.
-			if (Global.distance > 5000)
+			// Each raise applies once, through its toggle: +1 past 2000 distance and +2 past 5000.
+			if (Global.distance > 5000 && !toggleMax2)
+			{
 				maxVelocity += 2.0f;
-			else if (Global.distance > 2000)
+				toggleMax2 = true;
+			}
+			else if (Global.distance > 2000 && !toggleMax1)
+			{
 				maxVelocity += 1.0f;
+				toggleMax1 = true;
+			}
 		}
 	}
 	
@@ -123,7 +128,7 @@ public class Playertest : MonoBehaviour
 			// is not pulled up to minVelocity.
 			if (minVelChk)
 			{
-				if (magnitude < minVelocity)
+				if (magnitude < minVelocity && magnitude > 0)
 				{
 					velo = velo * (float)(minVelocity / magnitude);
 					thisRigidBody.velocity = velo;
@@ -137,8 +142,10 @@ public class Playertest : MonoBehaviour
 				nxtTime = Time.time + 0.99f;
 				Global.time++;
 			}
-			// Adding 0.1 and truncating to int leaves the score unchanged.
-			Global.score = (int)(Global.score + 0.1f);
+			// 0.1 a step: the whole points are added and the fraction kept for the next step.
+			scoreFraction += 0.1f;
+			Global.score = (int)(Global.score + scoreFraction);
+			scoreFraction -= (int)scoreFraction;
 			Debug.Log(Global.distance);
 			// Distance comes from elapsed seconds and the average speed, not from actual motion;
 			// e.g. time 30 with avgSpeed 20 gives 200.
@@ -384,6 +391,9 @@ public class Playertest : MonoBehaviour
 	bool chkGameOverTime;
 	bool jumpToggle = true;
 	bool minVelChk;
+	bool toggleMax1;
+	bool toggleMax2;
+	float scoreFraction;
 	Rigidbody thisRigidBody;
 	public ParticleSystem magnetPower;
 	public ParticleSystem magnetPower1;

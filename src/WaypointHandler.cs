@@ -45,12 +45,15 @@ public class WaypointHandler : MonoBehaviour
 			currentWaypoint = 0;
 		} else {
 			velocity = Vector3.zero;
+			rigidbody.velocity = velocity;
+			return;
 		}
 
-		// Velocity is always forward times speed times deltaTime, so the body keeps moving even
-		// when the waypoints are used up and loop is off.
+		// Velocity is forward times speed times deltaTime while there are waypoints to follow.
 		rigidbody.velocity = transform.forward * speed * Time.deltaTime;
 
-		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(distance), Time.deltaTime * 5);
+		// The frame the index wraps to the first waypoint has no distance to turn toward.
+		if (distance != Vector3.zero)
+			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(distance), Time.deltaTime * 5);
 	}
 }

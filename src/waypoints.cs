@@ -37,10 +37,14 @@ public class Waypoints : MonoBehaviour
 				currentWaypoint++;
 		}
 
-		// Only the y component of the quaternion is blended and copied over, not a full rotation.
-		float lerpedY = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(distance), Time.deltaTime * 5).y;
-		Quaternion rotation = transform.rotation;
+		// Past the last waypoint there is no distance to turn toward.
+		if (distance == Vector3.zero)
+			return;
+
+		// Only the yaw of the blended rotation is copied over, a turn about the y axis.
+		float lerpedY = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(distance), Time.deltaTime * 5).eulerAngles.y;
+		Vector3 rotation = transform.eulerAngles;
 		rotation.y = lerpedY;
-		transform.rotation = rotation;
+		transform.eulerAngles = rotation;
 	}
 }

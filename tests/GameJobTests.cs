@@ -387,7 +387,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void FriendRewardsInTheGamePay500ForInvitesAndOnceForAFriendRequest()
+	public void FriendRewardsInTheGamePay500OnceForInvitesOrAFriendRequest()
 	{
 		Support.Game(t => t.LifetimeCoins = 100);
 		Support.Send("GameManager", "FacebookDialogComplete");
@@ -399,15 +399,23 @@ public class GameJobTests
 			Assert.Equal(600, Support.Saved().LifetimeCoins);
 		}
 		Support.Send("GameManager", "FriendInvitation");
-		Assert.True(Support.Shown("PopupSpinner"));
-		Assert.False(Support.Shown("PopupCloseButton"));
-		Host.Wait(4.9f);
+		Host.Wait(5.1f);
 		Assert.Equal(600, Support.Saved().LifetimeCoins);
-		Host.Wait(0.2f);
-		Assert.Equal(1100, Support.Saved().LifetimeCoins);
-		Assert.Equal("You Have been Awarded 500 Coins", Support.Text("PopupMessage"));
-		Assert.True(Support.Shown("PopupCloseButton"));
-		Assert.False(Support.Shown("PopupSpinner"));
+		Support.Game(t => t.LifetimeCoins = 100);
+		for (int i = 0; i < 2; i++)
+		{
+			Support.Send("GameManager", "FriendInvitation");
+			Assert.True(Support.Shown("PopupSpinner"));
+			Assert.False(Support.Shown("PopupCloseButton"));
+			Host.Wait(4.9f);
+			Assert.Equal(i == 0 ? 100 : 600, Support.Saved().LifetimeCoins);
+			Host.Wait(0.2f);
+			Assert.Equal(600, Support.Saved().LifetimeCoins);
+			Assert.Equal(i == 0 ? "You Have been Awarded 500 Coins" : "", Support.Text("PopupMessage"));
+			Assert.True(Support.Shown("PopupCloseButton"));
+			Assert.False(Support.Shown("PopupSpinner"));
+			Support.Send("GameManager", "OnPopupClose");
+		}
 		Support.NoFaults();
 	}
 

@@ -401,6 +401,12 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Stops this behaviour's coroutines that were started by the method's name.</summary>
+		public void StopCoroutine(string methodName)
+		{
+			Host.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);
