@@ -394,9 +394,9 @@ public class Player : MonoBehaviour
                     boostToggle = true;
                 }
                 // Rescales velocity to a length of maxVelocity + 5 while keeping its direction.
-                // For example, with maxVelocity 20 and current speed 10 the factor is 25 / 10 =
-                // 2.5, giving speed 25. The unit forward vector is added after scaling.
-                velocity = velocity * (maxVelocity + 5) / magnitude;
+                // For example, with maxVelocity 20 and current speed 10 the speed becomes 25; a
+                // raft at rest stays at rest. The unit forward vector is added after scaling.
+                velocity = velocity.normalized * (maxVelocity + 5);
                 thisRigidBody.velocity = velocity + transform.forward.normalized;
                 sideForce = 2000;
                 // During the final second of the boost, OnOff is started every physics step, which

@@ -98,8 +98,8 @@ public class Playertest : MonoBehaviour
 			if (Global.isBoostOn)
 			{
 				// Boost rescales the velocity to maxVelocity + 5 every physics step, keeping its
-				// direction; a magnitude of zero would give NaN.
-				velo = velo * (float)((maxVelocity + 5) / magnitude);
+				// direction; a ball at rest stays at rest.
+				velo = velo.normalized * (maxVelocity + 5);
 				thisRigidBody.velocity = velo;
 				jumpForce = 20000.0f;
 				sideForce = 2000.0f;

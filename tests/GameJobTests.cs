@@ -107,6 +107,9 @@ public class GameJobTests
 		Assert.Equal(2, grid.childCount);
 		Assert.Equal("Bartholomew Mon...", grid.GetChild(1).GetComponent<ListFixtures>().nameLabel.text);
 		Assert.Equal("200", grid.GetChild(1).GetComponent<ListFixtures>().scoreLabel.text);
+		Support.Send("GameManager", "OnPopupClose");
+		Host.Run(1);
+		Assert.Equal(2, grid.childCount);
 		Assert.Equal("Menu", AudioController.Music);
 		Support.NoFaults();
 	}
@@ -271,6 +274,8 @@ public class GameJobTests
 		Assert.Equal(2105, Support.Saved().LifetimeCoins);
 		Assert.True(Support.Saved().EListConnect);
 		Assert.Equal(0, PlayerPrefs.GetInt("InviteFriends"));
+		Support.Send("GameManager", "WwwRequestSuccess", "{}");
+		Assert.Equal(2105, Support.Saved().LifetimeCoins);
 		Assert.Contains("\"FirstName\":\"Ann\",\"LastName\":\"Lee\"", ElistServerProcess.Ask("get_elist_data?Email=" + WebUtility.UrlEncode(email)));
 		Support.Click("PopupCloseButton");
 		Assert.Equal("", Support.Text("PopupMessage"));

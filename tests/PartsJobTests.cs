@@ -180,6 +180,7 @@ public class PartsJobTests
 		Assert.False(log.collider.enabled);
 		var look = log.GetComponent<ObstacleIntegrated>();
 		Assert.Equal("Transparent/VertexLit", look.material.shader.name);
+		Assert.Equal(0.5f, look.material.color.a);
 		Global.isInvisibleOn = false;
 		Host.Run(2);
 		Assert.True(log.collider.enabled);
@@ -399,13 +400,14 @@ public class PartsJobTests
 		var look = Obj("Scroll").AddComponent<Renderer>();
 		look.gameObject.AddComponent<ScrollUV>();
 		Transform mover = Obj("Mover").AddComponent<Move>().transform;
+		mover.rotation = Quaternion.Euler(0, 90, 0);
 		Host.Wait(0.5f);
 		float spun = spinner.transform.eulerAngles.y;
 		Assert.InRange(spun, 15, 30);
 		Host.Wait(1);
 		Assert.Equal(spun + 90, spinner.transform.eulerAngles.y, 0);
 		Assert.Equal(new Vector2(Time.time, Time.time) * 0.5f, look.material.mainTextureOffset);
-		Assert.Equal(1.5f, mover.position.z, 2);
+		Assert.Equal(1.5f, mover.position.x, 2);
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -180,6 +181,12 @@ public class PlayJobTests
 	public void TrackAlternatesTurnsAndStraightsAndNeverRepeatsAPick()
 	{
 		Support.Game();
+		foreach (PathFixtures f in Support.Get<PoolManager>("Generator").prefabs.Select(p => p.GetComponent<PathFixtures>()).Where(f => f))
+		{
+			f.Obstacle = f.Obstacle.Take(1).ToArray();
+			f.Coin = f.Coin.Take(1).ToArray();
+		}
+		Assert.True(Task.Run(() => More(4)).Wait(10000), "a piece with one slot hangs");
 		List<string> picks = new List<string>();
 		for (int i = 0; i < 40; i++)
 			picks.AddRange(More(2).Select(p => p.name).Where(n => Global.tracks.Contains(n) || Global.trackLeftRight.Contains(n)));
@@ -393,6 +400,9 @@ public class PlayJobTests
 		Global.time = 66420;
 		Host.Run(3);
 		Assert.Equal(20.5f, boat.rigidbody.velocity.magnitude, 1);
+		boat.rigidbody.velocity = Vector3.zero;
+		Host.Run(2);
+		Assert.False(float.IsNaN(boat.rigidbody.velocity.z));
 		Support.NoFaults();
 	}
 
@@ -435,6 +445,11 @@ public class PlayJobTests
 		gold.transform.position = new Vector3(0, 5000, 0);
 		Host.Run(1);
 		Assert.False(trail.activeSelf || Global.isBoostOn);
+		Global.isBoostOn = true;
+		Host.Run(1);
+		Assert.True(trail.activeSelf);
+		for (int i = 0; i < 300; i++, Host.Run(1))
+			Assert.False(Player.isOnAir);
 		Support.NoFaults();
 	}
 
@@ -479,6 +494,11 @@ public class PlayJobTests
 		Host.Wait(0.3f);
 		Assert.False(Global.isBoostOn);
 		Assert.Equal(-9.81f, Physics.gravity.y);
+		body.velocity = Vector3.zero;
+		Global.time = 420;
+		Host.Run(5);
+		Assert.False(float.IsNaN(body.velocity.z));
+		Assert.Equal(21, player.maxVelocity);
 		ball.transform.position = new Vector3(100, 0.5f, 0);
 		Host.Wait(0.9f);
 		Assert.False(Global.gameOver);
@@ -531,12 +551,15 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void RaftClampAngleMirrorsAbove180AndWrapsNegativesInto360()
+	public void RaftClampAngleMirrorsAbove180AndWrapsNegativesInto360AndTiltAndYawStopAt25EitherSide()
 	{
-		Support.Game();
-		Player player = Support.Get<GameManager>("GameManager").boat.GetComponent<Player>();
+		Player player = Raft(true).GetComponent<Player>();
 		Assert.Equal(10, player.ClampAngle(350, -20, 20));
 		Assert.Equal(20, player.ClampAngle(200, -20, 20));
 		Assert.Equal(350, player.ClampAngle(-10, -20, 20));
+		player.transform.localRotation = Quaternion.Euler(0, -30, -30);
+		Host.Run(1);
+		Assert.InRange(player.transform.localRotation.eulerAngles.y, 330, 340);
+		Assert.InRange(player.transform.localRotation.eulerAngles.z, 330, 340);
 	}
 }
